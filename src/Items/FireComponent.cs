@@ -32,7 +32,7 @@ internal class FireComponent : MonoBehaviour
         Light2D? internalLight = campfirePrefab?.gameObject.GetComponentInChildren<Light2D>();
         if (internalLight != null)
         {
-            light = Utils.ComponentUtils.Copy(internalLight, gameObject, ["transform", "gameObject"]);
+            light = ComponentUtils.Copy(internalLight, gameObject, ["transform", "gameObject"]);
 
             if (light != null)
             {
@@ -53,7 +53,7 @@ internal class FireComponent : MonoBehaviour
         {
             // mute and playOnAwake are in the passed name list and are then set explicitly below,
             // so the copy never starts playing on its own.
-            campfireLoop = Utils.ComponentUtils.Copy(internalAudioSource, gameObject, ["minVolume", "maxVolume", "rolloffFactor", "transform", "gameObject", "enabled", "mute", "playOnAwake"]);
+            campfireLoop = ComponentUtils.Copy(internalAudioSource, gameObject, ["minVolume", "maxVolume", "rolloffFactor", "transform", "gameObject", "enabled", "mute", "playOnAwake"]);
 
             if (campfireLoop != null)
             {
