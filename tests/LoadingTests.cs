@@ -29,13 +29,14 @@ public class LoadingTests
     public void WrongFolderLogsErrorAndRegistersNothing()
     {
         _ = PluginHost.Plugin;
-        int recipes = Recipes.recipes.Count, items = Utils.items.Count, patches = Harmony.GetAllPatchedMethods().Sum(method => Harmony.GetPatchInfo(method).Prefixes.Count + Harmony.GetPatchInfo(method).Postfixes.Count);
+        static int AllPatches() => Harmony.GetAllPatchedMethods().Select(Harmony.GetPatchInfo).Sum(info => info.Prefixes.Count + info.Postfixes.Count);
+        int recipes = Recipes.recipes.Count, items = Utils.items.Count, patches = AllPatches();
         string root = PluginHost.NewFolder();
         Loader.Load(Loader.Install(root, "plugins/WeldingSmeltingSoldering"));
 
         Assert.Contains(ManualLogSource.Lines, line => line.StartsWith($"[Error  :WeldingSmeltingSoldering] Unexpected BepInEx root directory: {root}."));
         Assert.Equal((recipes, items), (Recipes.recipes.Count, Utils.items.Count));
-        Assert.Equal(patches, Harmony.GetAllPatchedMethods().Sum(method => Harmony.GetPatchInfo(method).Prefixes.Count + Harmony.GetPatchInfo(method).Postfixes.Count));
+        Assert.Equal(patches, AllPatches());
     }
 
     [Fact]
