@@ -74,7 +74,7 @@ namespace Ralmevan.WeldingSmeltingSoldering {
             // WeldingSmeltingSoldering, then plugins, then BepInEx. Any other layout stops loading
             // before anything is registered or patched.
             var rootDir = new DirectoryInfo(Path.GetDirectoryName(Info.Location)).Parent.Parent;
-            if (rootDir.Name.ToLower() != "bepinex") {
+            if (rootDir.Name.ToLowerInvariant() != "bepinex") {
                 Logger.LogError($"Unexpected BepInEx root directory: {rootDir.FullName}. WeldingSmeltingSoldering must be installed as 'Casualties Unknown/BepInEx/plugins/WeldingSmeltingSoldering/WeldingSmeltingSoldering.dll'.");
                 return;
             }

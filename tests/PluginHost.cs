@@ -3,6 +3,7 @@
  * the vanilla recipes and the item that ItemEdits changes, and lays out a fresh world for each test.
  */
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using BepInEx;
@@ -22,7 +23,11 @@ public static class PluginHost
             Recipes.recipes.Add(new Recipe { result = new RecipeResult { id = id, amount = 1 }, items = { new RecipeItem(0.5f) { specificId = "scrapmetal" } } });
         Utils.items["minilaserdrill"] = new ItemInfo { weight = 1f, qualities = { new CraftingQuality("drilling", 10) } };
         GameHost.LoadWorld();
-        return Loader.Load(Loader.Install(NewFolder(), Loader.PluginFolder));
+        // The game may run under any culture; Turkish lowercases a capital I to a dotless one.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+        try { return Loader.Load(Loader.Install(NewFolder(), Loader.PluginFolder)); }
+        finally { CultureInfo.CurrentCulture = culture; }
     });
 
     public static BaseUnityPlugin Plugin => plugin.Value;

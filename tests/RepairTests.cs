@@ -89,6 +89,10 @@ public class RepairTests
         Assert.Equal(["The welder's battery is dead."], body.talker.said);
         Case(arm => Tool("electricwelder", body.slots[0].transform, 0.005f, false, false));
         Assert.Equal(["The welder needs a battery."], body.talker.said);
+        Case(arm => Tool("electricwelder", body.slots[0].transform, 0.005f).battery = null);
+        Assert.Equal(["The welder needs a battery."], body.talker.said);
+        Case(arm => Tool("electricwelder", body.slots[0].transform, 1f, false));
+        Assert.Equal(["The welder's battery is dead."], body.talker.said);
         Assert.Equal((0, 0), Tools());
 
         // The search: main hand, then the other hand, then the head slot, then the best carried.
@@ -122,11 +126,13 @@ public class RepairTests
         UnityEngine.Random.InitState(3);
         Body body = PluginHost.NewWorld();
         Limb limb = Arm(body);
+        limb.muscleHealth = 63f;
         Item welder = Tool("electricwelder", body.slots[0].transform);
-        Item material = Material(0.25f);
+        Item material = Material(0.35f);
         Item.TryProsthesisRepair(material, limb, 3, Prosthesis);
 
-        Assert.Equal((1, 3, 3, 1), (Ui("uparm").Length, Ui("prosthesisHole").Length, Ui("prosthesisFill").Length, Ui("electricweldergrab").Length));
+        // Four plates for three holes: the session completes once every hole is welded.
+        Assert.Equal((1, 3, 4, 1), (Ui("uparm").Length, Ui("prosthesisHole").Length, Ui("prosthesisFill").Length, Ui("electricweldergrab").Length));
         Assert.StartsWith("Drag the patch", Ui("instructions")[0].GetComponent<UnityEngine.UI.Text>().text);
         Assert.All(Ui("prosthesisHole"), hole => Assert.InRange(hole.position.x, -100f, 100f));
 
@@ -136,20 +142,20 @@ public class RepairTests
         for (int i = 0; i < 3; i++)
         {
             Drag(Ui("prosthesisFill").Last().position, holes[i].position + new Vector3(10, 0));
-            Assert.Equal((2 - i, 2 - i, i + 1), (Ui("prosthesisHole").Length, Ui("prosthesisFill").Length, Ui("prosthesisFillPlaced").Length));
+            Assert.Equal((2 - i, 3 - i, i + 1), (Ui("prosthesisHole").Length, Ui("prosthesisFill").Length, Ui("prosthesisFillPlaced").Length));
         }
 
         RectTransform grab = Ui("electricweldergrab")[0];
         Vector3 reach = grab.position - Ui("electricweldercontact")[0].position;
         RectTransform Unwelded() => Ui("prosthesisFillPlaced").First(plate => plate.GetComponent<UnityEngine.UI.Image>().color.r > 0.5f);
         Drag(grab.position, Unwelded().position + reach, 19);
-        Assert.Equal(70f, limb.muscleHealth);
+        Assert.Equal(63f, limb.muscleHealth);
         for (int i = 0; i < 3; i++)
         {
             Drag(grab.position, Unwelded().position + reach, 25);
-            Assert.Equal(80f + 10 * i, limb.muscleHealth, 3);
+            Assert.Equal(73f + 10 * i, limb.muscleHealth, 3);
             Assert.Equal(0.95f - 0.05f * i, welder.condition, 3);
-            Assert.Equal(System.Math.Max(0, 0.15f - 0.1f * i), material.condition, 3);
+            Assert.Equal(0.25f - 0.1f * i, material.condition, 3);
         }
         Assert.False(Started());
         Assert.EndsWith("ProstheticRepairMinigameOverride for scrapmetal completed.", ManualLogSource.Lines.Last());

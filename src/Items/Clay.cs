@@ -1,8 +1,8 @@
 /*
  * Registers raw clay as a stackable low-value item. A Harmony prefix on
  * WorldGeneration.DamageBlock spawns it when a hit on a block with id 15 will break it, with a 20%
- * chance. The prefix runs before the game applies the damage, so it predicts the break by adding
- * the incoming damage to the damage already stored for that block.
+ * chance, unless the hit skips loot. The prefix runs before the game applies the damage, so it
+ * predicts the break by adding the incoming damage to the damage already stored for that block.
  */
 using BepInEx;
 using CUCoreLib.Data;
@@ -55,7 +55,7 @@ public static class Clay
         [HarmonyPrefix]
         private static void Prefix(WorldGeneration __instance, Vector2Int pos, float dmg, bool hitSound, bool bonusMetal, bool ignoreLoot)
         {
-            if (__instance == null)
+            if (__instance == null || ignoreLoot)
             {
                 return;
             }

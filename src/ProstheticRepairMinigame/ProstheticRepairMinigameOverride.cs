@@ -147,10 +147,11 @@ namespace Ralmevan.WeldingSmeltingSoldering.ProstheticRepairMinigame {
         }
 
         /// <summary>
-        /// For each hole, it picks random positions from the artwork list until the hole's world
-        /// rectangle overlaps none of the holes already added. Then it applies a random 0.8 to 1.2
-        /// scale, mirrors each axis by chance and adds a random rotation. It returns false as soon
-        /// as a hole element can't be created, and the holes made before that stay in the list.
+        /// For each hole, it picks random positions from the artwork list, each at most once, until
+        /// the hole's world rectangle overlaps none of the holes already added. Then it applies a
+        /// random 0.8 to 1.2 scale, mirrors each axis by chance and adds a random rotation. When no
+        /// free position is left, that hole is removed and no more are made. It returns false as
+        /// soon as a hole element can't be created, and the holes made before that stay in the list.
         /// </summary>
         bool AddDamageHoles(List<Vector2> positions) {
             for (int i = 0; i < this.holesToMake; i++) {
@@ -158,9 +159,16 @@ namespace Ralmevan.WeldingSmeltingSoldering.ProstheticRepairMinigame {
                 if (holePrefab == null) return false;
                 var currTransform = holePrefab.Root.transform;
                 var currRect = holePrefab.Root.GetComponent<RectTransform>();
+                var freePositions = new List<Vector2>(positions);
                 bool positionValid = false;
                 while (!positionValid) {
-                    currTransform.localPosition = positions[UnityEngine.Random.Range(0, positions.Count)];
+                    if (freePositions.Count == 0) {
+                        holePrefab.Destroy();
+                        return true;
+                    }
+                    int positionIndex = UnityEngine.Random.Range(0, freePositions.Count);
+                    currTransform.localPosition = freePositions[positionIndex];
+                    freePositions.RemoveAt(positionIndex);
                     positionValid = !this.holes.Any(existingHole => currRect.Overlaps(existingHole.Root.GetComponent<RectTransform>()));
                 }
                 
@@ -330,10 +338,10 @@ namespace Ralmevan.WeldingSmeltingSoldering.ProstheticRepairMinigame {
                 return true;
             }
 
-            // The repair counts as finished when every plate is welded, muscle health reaches
-            // 99.9, or the limb is dismembered. With fillCount 0 this holds on the first update,
-            // since no plates were welded.
-            bool fillCompleted = this.weldedPlates == this.fillCount || this.limb.muscleHealth >= 99.9f || this.limb.dismembered;
+            // The repair counts as finished when every plate or every hole is welded, muscle
+            // health reaches 99.9, or the limb is dismembered. With fillCount 0 or no holes this
+            // holds on the first update, since no plates were welded.
+            bool fillCompleted = this.weldedPlates == this.fillCount || this.holes.Count + this.placedPlates.Count == 0 || this.limb.muscleHealth >= 99.9f || this.limb.dismembered;
             // Charge is clamped to 0 and the session is completed. The player only hears the
             // dead-battery line if the repair was left unfinished.
             if (this.weldItem.condition <= 0.02f) {
@@ -434,11 +442,13 @@ namespace Ralmevan.WeldingSmeltingSoldering.ProstheticRepairMinigame {
         }
 
         /// <summary>
-        /// Only the first call creates the loop source, and later calls reuse the stored reference.
+        /// Only the first call creates the loop source, and later calls reuse the stored reference
+        /// and play it again once StopWelding has stopped it.
         /// </summary>
         private void StartWelding() {
             this.weldingTool?.SetVisible(this.weldingSparksItemID, true);
             if (this.weldSource == null) this.weldSource = CUCoreUtils.PlaySoundAt(weldClip, 1.1f, 0f);
+            else if (!this.weldSource.isPlaying) this.weldSource.Play();
         }
 
         private void StopWelding() {

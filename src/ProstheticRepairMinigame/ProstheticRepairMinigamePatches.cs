@@ -123,11 +123,11 @@ public static class ProstheticRepairMinigamePatches
                 var bestWelder = GetBestWeldingTool(body);
                 if (bestWelder != null)
                 {
-                    // A condition under 0.01 counts as no power, and the message depends on
-                    // whether a battery is fitted.
-                    if (bestWelder.condition < 0.01f)
+                    // A condition under 0.01 or an uncharged battery counts as no power, and the
+                    // message depends on whether a battery is fitted.
+                    if (bestWelder.condition < 0.01f || !WeldingToolHasCharge(bestWelder))
                     {
-                        if (bestWelder.battery.hasBattery)
+                        if (bestWelder.battery != null && bestWelder.battery.hasBattery)
                         {
                             limb.body.talker.Talk(ProstheticRepairConstants.WelderBatteryIsDead);
                         }
