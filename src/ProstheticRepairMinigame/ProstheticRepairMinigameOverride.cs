@@ -147,19 +147,20 @@ namespace Ralmevan.WeldingSmeltingSoldering.ProstheticRepairMinigame {
         }
 
         /// <summary>
-        /// For each hole, it picks random positions from the artwork list, each at most once, until
-        /// the hole's world rectangle overlaps none of the holes already added. Then it applies a
+        /// For each hole, it picks random positions from the artwork list until the hole's world
+        /// rectangle overlaps none of the holes already added. A position is tried at most once,
+        /// since one that overlaps a hole stays blocked for the later holes. Then it applies a
         /// random 0.8 to 1.2 scale, mirrors each axis by chance and adds a random rotation. When no
         /// free position is left, that hole is removed and no more are made. It returns false as
         /// soon as a hole element can't be created, and the holes made before that stay in the list.
         /// </summary>
         bool AddDamageHoles(List<Vector2> positions) {
+            var freePositions = new List<Vector2>(positions);
             for (int i = 0; i < this.holesToMake; i++) {
                 CUCoreUIItem holePrefab = this.repairScreen.AddProsthesisHole();
                 if (holePrefab == null) return false;
                 var currTransform = holePrefab.Root.transform;
                 var currRect = holePrefab.Root.GetComponent<RectTransform>();
-                var freePositions = new List<Vector2>(positions);
                 bool positionValid = false;
                 while (!positionValid) {
                     if (freePositions.Count == 0) {
