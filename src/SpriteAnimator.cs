@@ -27,8 +27,8 @@ namespace Ralmevan.WeldingSmeltingSoldering
         public static Sprite[] LoadFrames(string embeddedAssetRoot, int totalFrames)
         {
             Sprite[] frames = new Sprite[totalFrames];
-            for (int currFame = 0; currFame < totalFrames; currFame++)
-                frames[currFame] = AssetLoader.LoadEmbeddedSprite($"{embeddedAssetRoot}.frame_{(currFame + 1).ToString().PadLeft(3, '0')}.png", 8f);
+            for (int currFrame = 0; currFrame < totalFrames; currFrame++)
+                frames[currFrame] = AssetLoader.LoadEmbeddedSprite($"{embeddedAssetRoot}.frame_{(currFrame + 1).ToString().PadLeft(3, '0')}.png", 8f);
             return frames;
         }
 

@@ -25,7 +25,7 @@ public static class SolderingIron
 
     public static void Register()
     {
-        Sprite welderSprite = AssetLoader.LoadEmbeddedSprite("solderingiron.png", assembly: null);
+        Sprite solderingIronSprite = AssetLoader.LoadEmbeddedSprite("solderingiron.png", assembly: null);
 
         // Has no battery, no decay time and no spawn components. With destroyAtZeroCondition true,
         // it is removed once its condition runs out.
@@ -34,7 +34,7 @@ public static class SolderingIron
             category = "tool",
             fullName = LocalizedName,
             description = LocalizedDescription,
-            Icon = welderSprite,
+            Icon = solderingIronSprite,
             usable = false,
             usableWithLMB = false,
             destroyAtZeroCondition = true,

@@ -157,14 +157,14 @@ namespace Ralmevan.WeldingSmeltingSoldering.ProstheticRepairMinigame {
         bool AddDamageHoles(List<Vector2> positions) {
             var freePositions = new List<Vector2>(positions);
             for (int i = 0; i < this.holesToMake; i++) {
-                CUCoreUIItem holePrefab = this.repairScreen.AddProsthesisHole();
-                if (holePrefab == null) return false;
-                var currTransform = holePrefab.Root.transform;
-                var currRect = holePrefab.Root.GetComponent<RectTransform>();
+                CUCoreUIItem hole = this.repairScreen.AddProsthesisHole();
+                if (hole == null) return false;
+                var currTransform = hole.Root.transform;
+                var currRect = hole.Root.GetComponent<RectTransform>();
                 bool positionValid = false;
                 while (!positionValid) {
                     if (freePositions.Count == 0) {
-                        holePrefab.Destroy();
+                        hole.Destroy();
                         return true;
                     }
                     int positionIndex = UnityEngine.Random.Range(0, freePositions.Count);
@@ -176,7 +176,7 @@ namespace Ralmevan.WeldingSmeltingSoldering.ProstheticRepairMinigame {
                 float currScale = UnityEngine.Random.Range(0.8f, 1.2f);
                 currTransform.localScale = new Vector2(UnityEngine.Random.value > 0.5f ? currScale : -currScale, UnityEngine.Random.value > 0.5f ? currScale : -currScale);
                 currTransform.rotation = Quaternion.Euler(0, 0, UnityEngine.Random.Range(0f, 360f));
-                this.holes.Add(holePrefab);
+                this.holes.Add(hole);
             }
             
             return true;
@@ -463,8 +463,8 @@ namespace Ralmevan.WeldingSmeltingSoldering.ProstheticRepairMinigame {
         /// </summary>
         void WeldPlate(CUCoreUIItem tool, float deltaTime)
         {
-            var sparksRect = tool.GetObject(weldingContactItemID).GetComponent<RectTransform>();
-            int placedPlateIndex = this.placedPlates.FindIndex(placedPlate => placedPlate.Item.Root.GetComponent<RectTransform>().Overlaps(sparksRect));
+            var contactRect = tool.GetObject(weldingContactItemID).GetComponent<RectTransform>();
+            int placedPlateIndex = this.placedPlates.FindIndex(placedPlate => placedPlate.Item.Root.GetComponent<RectTransform>().Overlaps(contactRect));
 
             if (placedPlateIndex == -1) {
                 StopWelding();
