@@ -15,8 +15,7 @@ namespace Ralmevan.WeldingSmeltingSoldering {
             System.Type type = original.GetType();
             Component copy = destination.AddComponent(type);
 
-            System.Type baseType = type;
-            var fields = baseType.GetFields(BindingFlags.Public | BindingFlags.Instance).Where(field => !exclusions.Any(ex => field.Name == ex));
+            var fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance).Where(field => !exclusions.Any(ex => field.Name == ex));
             foreach (var field in fields) {
                 // A member that fails to copy is logged and skipped, and the rest are still
                 // copied.
@@ -27,7 +26,7 @@ namespace Ralmevan.WeldingSmeltingSoldering {
                 }
             }
 
-            var properties = baseType.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(prop => !exclusions.Any(ex => prop.Name == ex));
+            var properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(prop => !exclusions.Any(ex => prop.Name == ex));
             foreach (var prop in properties) {
                 // Read-only properties are skipped, and so is name, so the copy keeps its own
                 // name.

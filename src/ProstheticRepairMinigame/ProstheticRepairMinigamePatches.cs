@@ -139,8 +139,7 @@ public static class ProstheticRepairMinigamePatches
                     else
                     {
                         // The minigame is passed as a factory bound to this item, welder and limb.
-                        var definitions = new Func<ProstheticRepairMinigameOverride>(() => new ProstheticRepairMinigameOverride(item, bestWelder, limb));
-                        CUCoreMinigames.TryStartDefinition(definitions, item);
+                        CUCoreMinigames.TryStartDefinition(() => new ProstheticRepairMinigameOverride(item, bestWelder, limb), item);
                     }
                 }
                 else
